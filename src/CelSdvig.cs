@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CelSdvig {
+	public ObjKristal Kristal;
+	public int I;
+	public int J;
+}
