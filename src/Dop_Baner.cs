@@ -1,10 +1,6 @@
 using UnityEngine;
 using GoogleMobileAds.Api;
 
-public enum TypeGoogleMobileAds
-{
-	Baner,Interstitial
-}
 /// <summary>
 /// Shows either a bottom banner or an interstitial, chosen by typeGoogleMobileAds in the Inspector.
 /// </summary>
@@ -32,7 +28,7 @@ public class Dop_Baner : MonoBehaviour {
 		if(!isDel){
 			
 			AdRequest request = new AdRequest.Builder().Build();
-			if(typeGoogleMobileAds == TypeGoogleMobileAds.Baner)
+			if(typeGoogleMobileAds == TypeGoogleMobileAds.Banner)
 			{
                 bannerView = new BannerView(key_baner, AdSize.SmartBanner, AdPosition.Bottom);
 				bannerView.LoadAd(request);		
@@ -64,7 +60,7 @@ public class Dop_Baner : MonoBehaviour {
 	public bool Show()
 	{
 		bool res = false;
-		if(typeGoogleMobileAds == TypeGoogleMobileAds.Baner)
+		if(typeGoogleMobileAds == TypeGoogleMobileAds.Banner)
 		{
 			if(bannerView != null)
 			{
@@ -83,7 +79,7 @@ public class Dop_Baner : MonoBehaviour {
 	}
 	public void Hide()
 	{
-		if(typeGoogleMobileAds == TypeGoogleMobileAds.Baner)
+		if(typeGoogleMobileAds == TypeGoogleMobileAds.Banner)
 		{
 			if(bannerView != null)
 			{
@@ -105,7 +101,7 @@ public class Dop_Baner : MonoBehaviour {
 	/// </summary>
 	void OnDestroy()
 	{
-		if(typeGoogleMobileAds == TypeGoogleMobileAds.Baner)
+		if(typeGoogleMobileAds == TypeGoogleMobileAds.Banner)
 		{
 			if(bannerView != null)
 			{
