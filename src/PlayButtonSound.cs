@@ -58,6 +58,11 @@ public class PlayButtonSound : MonoBehaviour {
 		musicTransform = transform;
 	}
 
+	// The click sound kept from here on follows the setting.
+	void Start() {
+		Setings.Instance().UpdSound();
+	}
+
 	public void SetMute(bool b) {
 		if(Sound) {
 			Sound.mute = b;

@@ -56,6 +56,11 @@ public class PlayFonMusic : MonoBehaviour {
 		musicTransform = transform;
 	}
 
+	// The music kept from here on follows the setting.
+	void Start() {
+		Setings.Instance().UpdMusic();
+	}
+
 	public void SetMute(bool b) {
 		if(Music) {
 			Music.mute = b;

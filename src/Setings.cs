@@ -89,11 +89,13 @@ public class Setings : MonoBehaviour {
 
     // Обновляем музыку
     public void UpdMusic(){
+        playFonMusic = PlayFonMusic.Instance ();
         if(playFonMusic) playFonMusic.SetMute (!GetMusic ());
     }
 
     // Обновляем звук кнопок
     public void UpdSound(){
+        playButtonSound = PlayButtonSound.Instance ();
         if(playButtonSound) playButtonSound.SetMute (!GetSound ());
     }
 
