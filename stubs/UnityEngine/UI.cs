@@ -48,7 +48,13 @@ namespace UnityEngine.UI {
 	}
 
 	public class Scrollbar : Selectable {
-		public float value;
+		float position;
+
+		// The handle's place, from 0 to 1.
+		public float value {
+			get { return position; }
+			set { position = Math.Clamp(value, 0f, 1f); }
+		}
 	}
 
 	public class ScrollRect : Behaviour {
