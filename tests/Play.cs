@@ -9,9 +9,14 @@ using Xunit;
 /// Starts the example as a user does and reads its screen; on the board, lays out crystals and
 /// backgrounds through their public fields.
 /// </summary>
-public abstract class Play {
+public abstract class Play : IDisposable {
 	protected Play() {
 		Player.Start(7);
+	}
+
+	// No script logged an error or threw while the test played.
+	public void Dispose() {
+		Assert.Empty(Debug.errors);
 	}
 
 	protected static string Screen { get { return Player.Screen(); } }
