@@ -8,7 +8,6 @@ namespace GoogleMobileAds.Common {
 		public static List<AdClient> All = new List<AdClient>();
 
 		public string Kind;
-		public string AdUnitId;
 		public AdPosition Position;
 		public bool Loaded;
 		public int Shown;
@@ -21,12 +20,10 @@ namespace GoogleMobileAds.Common {
 
 		public void CreateBannerView(string adUnitId, AdSize adSize, AdPosition position) {
 			Kind = "banner";
-			AdUnitId = adUnitId;
 			Position = position;
 		}
 		public void CreateInterstitialAd(string adUnitId) {
 			Kind = "interstitial";
-			AdUnitId = adUnitId;
 		}
 		public void LoadAd(AdRequest request) {
 			Loaded = true;

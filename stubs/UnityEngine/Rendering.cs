@@ -28,9 +28,7 @@ namespace UnityEngine {
 		public int sortingOrder;
 	}
 
-	public class SpriteRenderer : Renderer {
-		public Sprite sprite;
-	}
+	public class SpriteRenderer : Renderer {}
 
 	public class LineRenderer : Renderer {
 		public List<Vector3> positions = new List<Vector3>();
@@ -70,12 +68,6 @@ namespace UnityEngine {
 		}
 		public void SetBool(string name, bool value) {
 			parameters[name] = value;
-		}
-		public int GetInteger(string name) {
-			return parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
-		}
-		public bool GetBool(string name) {
-			return parameters.TryGetValue(name, out object v) && v is bool b && b;
 		}
 
 		internal override void EngineUpdate() {
