@@ -244,7 +244,6 @@ public class LevelTests : Play {
 			k.typeKristal = (TypeKristal)Base(Math.Min(9, (int)Math.Round(p.y / 0.85f + 4.5f)), (int)Math.Round(p.x / 0.85f + 3));
 			k.typeSvoistva = TypeSvoistva.Not;
 		}
-		Vector3 at = star.PosKristal.position;
 		Go("wait 3");
 		Assert.All(others, k => Assert.False(k));
 		Assert.True(star);
@@ -272,8 +271,8 @@ public class LevelTests : Play {
 		LayLine();
 		Swap(5, 3, 4, 3);
 		ObjKristal star = Kristals().Single(k => k.typeKristal == TypeKristal.Zvezda);
-		Assert.True(At(star.PosKristal.position, 9, (int)Math.Round(star.PosKristal.position.x / 0.85f + 3)));
 		int c = (int)Math.Round(star.PosKristal.position.x / 0.85f + 3);
+		Assert.True(At(star.PosKristal.position, 9, c));
 		// Column c below the star: three lines of three, the lowest made by the swap at row 2.
 		int colour = 0;
 		for(int i = 0; i < 9; i += 3) {

@@ -6,6 +6,11 @@ using Xunit;
 /// Jobs 1, 2, 5, 6 and 7: splash, main menu, help, chapter and level selection.
 /// </summary>
 public class MenuTests : Play {
+	// The level list's button lines, level 1 first.
+	static string[] LevelButtons() {
+		return Screen.Split('\n').Where(l => l.StartsWith("[Level(Clone)]")).ToArray();
+	}
+
 	[Fact]
 	public void SplashLoadsTheMenuAfterOneSecond() {
 		Assert.StartsWith("== Logo ==", Screen);
@@ -69,7 +74,7 @@ public class MenuTests : Play {
 		Setings.SetLastScoreLvl("glava_1", 1, 120);
 		Setings.SetBestScoreLvl("glava_1", 1, 300);
 		Go("click Play", "click glava_1");
-		string[] buttons = Screen.Split('\n').Where(l => l.StartsWith("[Level(Clone)]")).ToArray();
+		string[] buttons = LevelButtons();
 		Assert.Equal(99, buttons.Length);
 		Assert.Equal("[Level(Clone)] 1 | 120 | 300  (SpButton SpNum SpStar SpStar SpStarNot)", buttons[0]);
 		Assert.StartsWith("[Level(Clone)] 3 | 0 | 0  (SpButton SpNum SpStarNot", buttons[2]);
@@ -101,7 +106,7 @@ public class MenuTests : Play {
 		Setings.SetStarsLvl("glava_1", 2, 1);
 		Setings.SetStarsLvl("glava_1", 50, 3);
 		Go("click Play", "click glava_1");
-		string[] buttons = Screen.Split('\n').Where(l => l.StartsWith("[Level(Clone)]")).ToArray();
+		string[] buttons = LevelButtons();
 		Assert.StartsWith("[Level(Clone)] 5 |", buttons[4]);
 		Assert.StartsWith("[Level(Clone)] - |", buttons[5]);
 		Assert.StartsWith("[Level(Clone)] - |", buttons[50]);
