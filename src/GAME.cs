@@ -265,11 +265,12 @@ public partial class GAME : MonoBehaviour {
 				isNewKristal = true;
 			} else { /*  пропуск  */
 				// Reached only when the board is stable and has moves: input is accepted again,
-				// and if the star has been taken the level ends and is saved.
+				// and if the star has been taken the level ends and is saved with the score and
+				// time still pending.
 				isBilObmen = false;
 				if(isZvezdaEnd) {
 					isEnd = true;
-					game_UI.SaveScore(ScoreLevel, TimeLevel/MaxTimeLevel);
+					game_UI.SaveScore(ScoreLevel + ScoreLevel_add, (TimeLevel + TimeLevel_add < MaxTimeLevel ? TimeLevel + TimeLevel_add : MaxTimeLevel)/MaxTimeLevel);
 				}
 			}
 			
@@ -331,7 +332,7 @@ public partial class GAME : MonoBehaviour {
 			}
 			if(isEnd) {
 				// At the end, whatever score and time are still pending are applied at once, so
-				// the saved totals are complete.
+				// the display shows the totals that were saved.
 				if(ScoreLevel_add > 0) {
 					ScoreLevel += ScoreLevel_add;
 					ScoreLevel_add = 0;

@@ -264,9 +264,13 @@ public class LevelTests : Play {
 		}
 	}
 
-	[Fact]
-	public void StarBroughtDownCompletesTheLevel() {
-		ToLevel(1);
+	[Theory]
+	[InlineData(5, TypeSvoistva.Not)]
+	// Nine time crystals in the lines that bring the star down: their 90 s are still being
+	// counted in when the level ends, and the saved total counts them all.
+	[InlineData(100, TypeSvoistva.Vremya)]
+	public void StarBroughtDownCompletesTheLevel(float wait, TypeSvoistva svoistvo) {
+		ToLevel(1, wait: wait);
 		Lay(TypeFon.Not);
 		LayLine();
 		Swap(5, 3, 4, 3);
@@ -278,11 +282,11 @@ public class LevelTests : Play {
 		for(int i = 0; i < 9; i += 3) {
 			int[] near = Enumerable.Range(i, 3).SelectMany(r => new[]{K(r, c - 1).typeKristal, K(r, c + 1).typeKristal}).Select(t => (int)t).Append(colour).ToArray();
 			colour = Enumerable.Range(1, 6).First(x => !near.Contains(x));
-			for(int r = i; r < i + 3; r++) Set(r, c, colour);
+			for(int r = i; r < i + 3; r++) Set(r, c, colour, svoistvo);
 		}
 		int first = (int)K(0, c).typeKristal;
 		Set(2, c, Enumerable.Range(1, 6).First(x => x != first && x != (int)K(2, c - 1).typeKristal && x != (int)K(3, c).typeKristal));
-		Set(2, c + 1, first);
+		Set(2, c + 1, first, svoistvo);
 		Swap(2, c, 2, c + 1, 5);
 		string screen = Screen;
 		Assert.Contains("Panel_COMPLETE", screen);
@@ -291,6 +295,8 @@ public class LevelTests : Play {
 		Assert.Equal(total, Setings.GetLastScoreLvl("glava_1", 1));
 		Assert.Equal(total, Setings.GetBestScoreLvl("glava_1", 1));
 		Assert.Equal(1 + total / 15000, Setings.GetStarsLvl("glava_1", 1));
+		// The total is the score shown plus 125 points a second of the time shown, within its rounding.
+		Assert.InRange(total - Score() - 125 * Time(), -63, 62);
 		Assert.Equal(1, AdClient.All.Single(a => a.Kind == "interstitial" && !a.Destroyed).Shown);
 		Go("wait 2");
 		Assert.Equal(1, AdClient.All.Single(a => a.Kind == "interstitial" && !a.Destroyed).Shown);
