@@ -30,7 +30,7 @@ public class CreateMolniya : MonoBehaviour {
 
 		foreach (var item in list)
 		{
-			GameObject Obj = (GameObject)Instantiate(ObjMolniyaLine);
+			GameObject Obj = Instantiate(ObjMolniyaLine);
 			Molniya molniya = Obj.GetComponent<Molniya>();
 			molniya.CreateMLine(GetTochki(item.startP, item.endP), item.a, StartMat, CenterMat, EndMat, NameLayer, SortLayer);
 		}

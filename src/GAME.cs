@@ -276,7 +276,7 @@ public partial class GAME : MonoBehaviour {
 			
 			/* Создание сцены комбо уда */
 			maxTimePoleMoln -= Time.deltaTime;
-			Panel.SetActive((Molnii.Count > 0 || maxTimePoleMoln > 0) ? true : false);
+			Panel.SetActive(Molnii.Count > 0 || maxTimePoleMoln > 0);
 			
 			/* Магия эффекты от ачивения ХД */
 			for(int i = 0; i < Molnii.Count; i++) {
@@ -347,7 +347,7 @@ public partial class GAME : MonoBehaviour {
 			}
 			
 			/* Кристал */
-			SelKristal((Vector2)GetPos(I_1, J_1), (I_1 != -1 ? true : false));
+			SelKristal(GetPos(I_1, J_1), I_1 != -1);
 			
 			/* Изменяем UI */
 			game_UI.T_Score.text = ScoreLevel.ToString();
@@ -362,7 +362,7 @@ public partial class GAME : MonoBehaviour {
 		
 		ObjKristal objKristal = null;
 		
-		GameObject objKristalTMP = (GameObject)Instantiate(Kristal);
+		GameObject objKristalTMP = Instantiate(Kristal);
 		objKristalTMP.transform.SetParent(PoleGame, false);
 		objKristal = objKristalTMP.GetComponent<ObjKristal>();
 		objKristal.PosKristal.localPosition = pos_v3;
@@ -444,7 +444,7 @@ public partial class GAME : MonoBehaviour {
 				/* Создаём кристал и объект со случайным */
 				if(HasCell) {
 					
-					GameObject objFonTMP = (GameObject)Instantiate(Fon);
+					GameObject objFonTMP = Instantiate(Fon);
 					objFonTMP.transform.SetParent(PoleGame, false);
 					objFon = objFonTMP.GetComponent<ObjFon>();
 					Vector3 pos_v3 = GetPos(i, j);
@@ -471,7 +471,7 @@ public partial class GAME : MonoBehaviour {
 		int levelGame = setings.GetLevel();
 		// level/4 random picks, for example 9 cells at level 37. Picks can repeat, so fewer cells
 		// may actually be removed.
-		for(int random = (int)(levelGame / 4); random > 0; random --) {
+		for(int random = levelGame / 4; random > 0; random --) {
 			int i = UnityEngine.Random.Range(0, N);
 			int j = UnityEngine.Random.Range(0, M);
 			list.Add(new Vector2(i, j));
@@ -1601,14 +1601,14 @@ public partial class GAME : MonoBehaviour {
 	
 	/* Добавление соединительний между кристалами (Молнии) :3 */
 	private void AddMolniya(Vector2 StartPos, Vector2 EndPos, GameObject moln) {
-		GameObject Obj = (GameObject)Instantiate(moln);
+		GameObject Obj = Instantiate(moln);
 		CreateMolniya molniya = Obj.GetComponent<CreateMolniya>();
 		molniya.Create(StartPos, EndPos);
 	}
 	
 	/* Score */
 	private void AddVsplivScore(Vector2 pos, int score) {
-		GameObject Sl = (GameObject)Instantiate(ObjVsplivScore);
+		GameObject Sl = Instantiate(ObjVsplivScore);
 		Sl.transform.localPosition =  pos;
 		VsplivaushiiUI_Score vUI = Sl.GetComponent<VsplivaushiiUI_Score>();
 		vUI.Set(score.ToString());
@@ -1618,7 +1618,7 @@ public partial class GAME : MonoBehaviour {
 	private void AddVsplivScoreBonus(int score) {
 		// Below one full combo nothing is shown; 300 points show as COMBO 3x100.
 		if(score >= 100) {
-			GameObject Sl = (GameObject)Instantiate(ObjVsplivScoreBonus);
+			GameObject Sl = Instantiate(ObjVsplivScoreBonus);
 			VsplivaushiiUI_Score vUI = Sl.GetComponent<VsplivaushiiUI_Score>();
 			vUI.Set("COMBO " + (score/100) + "x100");
 		}
@@ -1627,19 +1627,19 @@ public partial class GAME : MonoBehaviour {
 	
 	/* Sound Delete */
 	private void AddSoundObjDelete(Vector2 pos) {
-		GameObject SoundObj = (GameObject)Instantiate(SoundObjDelete);
+		GameObject SoundObj = Instantiate(SoundObjDelete);
 		SoundObj.transform.localPosition =  pos;
 	}
 	
 	/* Sound Vzriv */
 	private void AddSoundObjVzriv(Vector2 pos) {
-		GameObject SoundObj = (GameObject)Instantiate(SoundObjVzriv);
+		GameObject SoundObj = Instantiate(SoundObjVzriv);
 		SoundObj.transform.localPosition =  pos;
 	}
 	
 	/* Sound add time from 5 or bonus */
 	private void AddSoundTimeAdd(Vector2 pos) {
-		GameObject SoundObj = (GameObject)Instantiate(SoundTimeAdd);
+		GameObject SoundObj = Instantiate(SoundTimeAdd);
 		SoundObj.transform.localPosition =  pos;
 	}
 	

@@ -46,7 +46,7 @@ public class SelectLevel : MonoBehaviour {
 
 		// Scrolls to the highest open level: with 10 levels, level 1 gives 1 (top) and 10 gives 0;
 		// exactly one level divides by zero.
-		ScrollLevels.verticalScrollbar.value = 1 - ((float)(setings.GetSelectMaxLevel() - 1) / (float)(setings.getMaxLevels() - 1));
+		ScrollLevels.verticalScrollbar.value = 1 - ((float)(setings.GetSelectMaxLevel() - 1) / (setings.getMaxLevels() - 1));
 	}
 
     void Update () {
