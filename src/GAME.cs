@@ -291,7 +291,7 @@ public partial class GAME : MonoBehaviour {
 					GameObject MOLN = ObjMolniya;
 					
 					/* Если молния от улучшенного кристала */
-					if(Molnii[i].typeKristal != 0) {
+					if(Molnii[i].typeKristal != TypeKristal.Not) {
 						foreach (var item in typeMolniyaForKristal)
 						{
 							if(Molnii[i].typeKristal == item.typeKristal) {
@@ -498,7 +498,7 @@ public partial class GAME : MonoBehaviour {
 		string glava = setings.GetGlava();
 		
 		/* Глава 1 базовый фон */
-		int tmp = 1;
+		TypeFon tmp = TypeFon.Fon_1;
 		
 		/* Есди уровень первый */
 		/* Льдинки */
@@ -507,7 +507,7 @@ public partial class GAME : MonoBehaviour {
 		// background. isKonec stops the later rules from overriding the border.
 		if(glava == "glava_1" && levelGame < 50) {
 			if((i < 2 || i > 7) || (j < 1 || j > 5)) {
-				tmp = 0;
+				tmp = TypeFon.Not;
 				isKonec = true;
 			}
 		}
@@ -517,12 +517,12 @@ public partial class GAME : MonoBehaviour {
 			// In glava_3 from level 50, the 4×3 core gets the strongest background, and the ring
 			// around it gets Fon_2 from the next branch.
 			if((i >= 3 && i <= 6) && (j >= 2 && j <= 4) && (glava == "glava_3" && levelGame >= 50)) {
-				tmp = 3;
+				tmp = TypeFon.Fon_3;
 			} else  if((i >= 2 && i <= 7) && (j >= 1 && j <= 5)) {
 				if(glava == "glava_2" && levelGame >= 50) {
-					tmp = 2;
+					tmp = TypeFon.Fon_2;
 				} else if(glava == "glava_3") {
-					tmp = 2;
+					tmp = TypeFon.Fon_2;
 				}
 			}
 		}
@@ -531,11 +531,11 @@ public partial class GAME : MonoBehaviour {
 		// background; with N = 10, N-5 is 5, so the cells are (4,3) and (5,3).
 		if((levelGame >= 29 && levelGame < 30) || (levelGame >= 78 && levelGame < 79)) {
 			if((i == 4 && j == 3) || (i == N-5 && j == 3)) {
-				tmp = 0;
+				tmp = TypeFon.Not;
 			}
 		}
 		
-		return (TypeFon)tmp;
+		return tmp;
 	}
 	
 	/* Удаление Кристалов */
@@ -1113,7 +1113,7 @@ public partial class GAME : MonoBehaviour {
 				for (int j = 0; j < M; j ++) {
 					// Only gems not already marked dead are eligible, so the forced strike is
 					// never wasted on a cell that is going anyway.
-					if(matG[i][j].HasCell &&  !matG[i][j].HasDel && !matG[i][j].Kristal.IsDead && matG[i][j].Fon.typeFon != 0) {
+					if(matG[i][j].HasCell &&  !matG[i][j].HasDel && !matG[i][j].Kristal.IsDead && matG[i][j].Fon.typeFon != TypeFon.Not) {
 						tmp.Add(new Vector2(i, j));
 					}
 					/* Если мы пытаемся достать ZVEZDU, удалим фоны что выше ZVEZDI */

@@ -50,12 +50,12 @@ public class ObjKristal : MonoBehaviour {
 			// Explosion kind: bomb 1, time property 2, star 3, otherwise 0; checked in that order.
 			animObjKristal.SetInteger("TypeVzriv", typeZaryajeniiKristal == TypeZaryajeniiKristal.Bomba ? 1 : typeSvoistva == TypeSvoistva.Vremya ? 2 : typeKristal == TypeKristal.Zvezda ? 3 : 0);
 
-			// A dead bomb shows crystal id 0 instead of its own type.
-			animKristal.SetInteger("IdKristal", typeZaryajeniiKristal == TypeZaryajeniiKristal.Bomba ? 0 : (int)typeKristal);
-			animZaryajeniiKristal.SetInteger("IdZaryajeniiKristal", 1);
-			animZaryajeniiKristal.SetInteger("IdKristal", 0);
+			// A dead bomb shows no crystal (Not) instead of its own type.
+			animKristal.SetInteger("IdKristal", typeZaryajeniiKristal == TypeZaryajeniiKristal.Bomba ? (int)TypeKristal.Not : (int)typeKristal);
+			animZaryajeniiKristal.SetInteger("IdZaryajeniiKristal", (int)TypeZaryajeniiKristal.Not);
+			animZaryajeniiKristal.SetInteger("IdKristal", (int)TypeKristal.Not);
 
-			animSvoistvo.SetInteger("IdSvoidtvo", typeSvoistva != TypeSvoistva.Vremya ? 1 : (int)typeSvoistva);
+			animSvoistvo.SetInteger("IdSvoidtvo", typeSvoistva != TypeSvoistva.Vremya ? (int)TypeSvoistva.Not : (int)typeSvoistva);
 
 			// A dead star is raised again in case SetIsZvezda lowered it earlier.
 			if(typeKristal == TypeKristal.Zvezda) { 
