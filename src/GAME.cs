@@ -360,11 +360,9 @@ public partial class GAME : MonoBehaviour {
 	/* Создание Merej Кристалов */
 	private ObjKristal CreateObjKristal(Vector3 pos_v3) {
 		
-		ObjKristal objKristal = null;
-		
 		GameObject objKristalTMP = Instantiate(Kristal);
 		objKristalTMP.transform.SetParent(PoleGame, false);
-		objKristal = objKristalTMP.GetComponent<ObjKristal>();
+		ObjKristal objKristal = objKristalTMP.GetComponent<ObjKristal>();
 		objKristal.PosKristal.localPosition = pos_v3;
 		// Random.Range with ints excludes the upper bound, so this yields colours 1 through 6.
 		int type_kristal = UnityEngine.Random.Range(1, 7); // типы 1-6
@@ -448,12 +446,10 @@ public partial class GAME : MonoBehaviour {
 					objFonTMP.transform.SetParent(PoleGame, false);
 					objFon = objFonTMP.GetComponent<ObjFon>();
 					Vector3 pos_v3 = GetPos(i, j);
-					float x = pos_v3.x;
-					float y = pos_v3.y;
-					objFon.PosFon.localPosition = (new Vector3(x, y, 0));
+					objFon.PosFon.localPosition = pos_v3;
 					objFon.typeFon = GetCreateTypeFon(i, j);
 					
-					objKristal = CreateObjKristal(new Vector3(x, y, 0));
+					objKristal = CreateObjKristal(pos_v3);
 					
 					
 				}
@@ -1417,10 +1413,8 @@ public partial class GAME : MonoBehaviour {
 					
 					// New gems start one full board height above their target cell and then fall.
 					Vector3 v3 = GetPos(i, j) + new Vector3(0, h*N, 0);
-					float x = v3.x;
-					float y = v3.y;
 					
-					ObjKristal KR = CreateObjKristal(new Vector3(x, y, 0));
+					ObjKristal KR = CreateObjKristal(v3);
 					
 					KogonewKrist.Add(new CelSdvig(){Kristal = KR, I = i, J = j});
 					matG[i][j].HasDel = false;
