@@ -27,7 +27,7 @@ public class COMPLETE_UI : MonoBehaviour {
 	public Sprite SpStar;
 	public Sprite SpStarNot;
 
-	string nameLevel_SelectLevel = "Level";
+	string nameLevel_Level = "Level";
 	string nameLevel_SelectLevels = "SelectLevels";
 
 	PlayButtonSound playButtonSound;
@@ -54,7 +54,7 @@ public class COMPLETE_UI : MonoBehaviour {
 		B_Continue.onClick.AddListener(() => {
 			playButtonSound.PlaySound();
 			if(setings.NextLevel())
-				Application.LoadLevel(nameLevel_SelectLevel);
+				Application.LoadLevel(nameLevel_Level);
 			else
 				Application.LoadLevel(nameLevel_SelectLevels);
 		});
@@ -67,7 +67,7 @@ public class COMPLETE_UI : MonoBehaviour {
 		B_Restart.onClick.RemoveAllListeners();
 		B_Restart.onClick.AddListener(() => {
 			playButtonSound.PlaySound();
-			Application.LoadLevel(nameLevel_SelectLevel);
+			Application.LoadLevel(nameLevel_Level);
 		});
 
 		B_Menu.onClick.RemoveAllListeners();

@@ -13,7 +13,7 @@ public class END_UI : MonoBehaviour {
 	public Button B_Skip;
 	public Button B_Menu;
 
-	string nameLevel_SelectLevel = "Level";
+	string nameLevel_Level = "Level";
 	string nameLevel_SelectLevels = "SelectLevels";
 
 	PlayButtonSound playButtonSound;
@@ -26,7 +26,7 @@ public class END_UI : MonoBehaviour {
 		B_Restart.onClick.RemoveAllListeners();
 		B_Restart.onClick.AddListener(() => {
 			playButtonSound.PlaySound();
-			Application.LoadLevel(nameLevel_SelectLevel);
+			Application.LoadLevel(nameLevel_Level);
 		});
 
 		B_Skip.onClick.RemoveAllListeners();
@@ -34,7 +34,7 @@ public class END_UI : MonoBehaviour {
 			playButtonSound.PlaySound();
 			// When NextLevel returns false, Skip goes to level select instead.
 			if(setings.NextLevel())
-				Application.LoadLevel(nameLevel_SelectLevel);
+				Application.LoadLevel(nameLevel_Level);
 			else
 				Application.LoadLevel(nameLevel_SelectLevels);
 		});

@@ -37,10 +37,10 @@ public class Glava_Button : MonoBehaviour {
 		playButtonSound = PlayButtonSound.Instance();
 		setings = Setings.Instance();
 
-		bool v_b = setings.HasLockGlava(id);
+		bool v_isLock = setings.HasLockGlava(id);
 
 		// Read even when unlocked; only used for the locked label.
-		int v_StarsNoHas = setings.GetKolStarsNextGlava();
+		int v_StarsNextGlava = setings.GetKolStarsNextGlava();
 
 		T_NameWorld.text = NameWorld;
 		T_Lock.text = NameLock;
@@ -50,13 +50,13 @@ public class Glava_Button : MonoBehaviour {
 		I_Score.sprite = SpScore;
 		I_Lock.sprite = SpLock;
 
-		if(v_b) {
+		if(v_isLock) {
 			I_Lock.gameObject.SetActive(true);
 			T_Lock.gameObject.SetActive(true);
 
 			// Locked label shows the stars needed, padded to three digits, e.g. 12 gives "World 1
 			// - 012".
-			T_Score.text = NameLock_2 + (v_StarsNoHas).ToString("000");
+			T_Score.text = NameLock_2 + v_StarsNextGlava.ToString("000");
 		}
 		else {
 			I_Lock.gameObject.SetActive(false);
@@ -69,7 +69,7 @@ public class Glava_Button : MonoBehaviour {
 
 		B_SelWorld.onClick.RemoveAllListeners();
 		// A locked chapter gets no click handler, so the button does nothing.
-		if(!v_b) B_SelWorld.onClick.AddListener(delegate {	
+		if(!v_isLock) B_SelWorld.onClick.AddListener(delegate {	
 			playButtonSound.PlaySound();
 			setings.SetGlava(id);
 			Application.LoadLevel(nameLevel_SelectLevels);

@@ -62,7 +62,7 @@ public class Menu : MonoBehaviour {
 	}
 
 	void UpdSound() {
-		Image ImageMusic = B_Sound.GetComponent<Image>();
-		ImageMusic.sprite = setings.GetSound() ? SoundOn : SoundOff;
+		Image ImageSound = B_Sound.GetComponent<Image>();
+		ImageSound.sprite = setings.GetSound() ? SoundOn : SoundOff;
 	}
 }

@@ -29,7 +29,7 @@ public class Pause : MonoBehaviour {
 	/// <summary>
 	/// Restart reloads the scene named "Level"; Menu goes to level selection, not the main menu.
 	/// </summary>
-	private string nameLevel_SelectLevel = "Level";
+	private string nameLevel_Level = "Level";
 	private string nameLevel_SelectLevels = "SelectLevels";
 
 	void Start () {
@@ -53,7 +53,7 @@ public class Pause : MonoBehaviour {
 		B_Restart.onClick.AddListener(delegate {			
 			playButtonSound.PlaySound();	
 			
-			Application.LoadLevel(nameLevel_SelectLevel);
+			Application.LoadLevel(nameLevel_Level);
 		});
 
 		B_Menu.onClick.RemoveAllListeners();
@@ -96,7 +96,7 @@ public class Pause : MonoBehaviour {
 	}
 
 	void UpdSound() {
-		Image ImageMusic = B_Sound.GetComponent<Image>();
-		ImageMusic.sprite = setings.GetSound() ? SoundOn : SoundOff;
+		Image ImageSound = B_Sound.GetComponent<Image>();
+		ImageSound.sprite = setings.GetSound() ? SoundOn : SoundOff;
 	}
 }

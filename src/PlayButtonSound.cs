@@ -5,7 +5,7 @@ using UnityEngine;
 /// the game scenes.
 /// </summary>
 public class PlayButtonSound : MonoBehaviour {
-	public static Transform musicTransform;
+	public static Transform soundTransform;
 	public static bool isMenu = true;
 
 	public bool isGame;
@@ -31,31 +31,31 @@ public class PlayButtonSound : MonoBehaviour {
 	/// </summary>
 	void Awake() {
 		if(isGame && isMenu) {
-			if(musicTransform != null) {
-				Destroy(musicTransform.gameObject);
+			if(soundTransform != null) {
+				Destroy(soundTransform.gameObject);
 			}
-			musicTransform = null;
+			soundTransform = null;
 
 			isMenu = false;
 		}
 		else if(!isGame && !isMenu) {
-			if(musicTransform != null) {
-				Destroy(musicTransform.gameObject);
+			if(soundTransform != null) {
+				Destroy(soundTransform.gameObject);
 			}
-			musicTransform = null;
+			soundTransform = null;
 
 			isMenu = true;
 		}
 
 		// Within the same group, a copy already kept wins and this duplicate is removed.
-		if(musicTransform != null) {
+		if(soundTransform != null) {
 			Destroy(this.gameObject);
 			return;
 		}
 		
 		DontDestroyOnLoad(this);
 
-		musicTransform = transform;
+		soundTransform = transform;
 	}
 
 	// The click sound kept from here on follows the setting.

@@ -25,11 +25,11 @@ public class SelectLevel : MonoBehaviour {
 
 		// Levels are numbered from 1, so button ids run 1..getMaxLevels().
 		for(int i = 1; i <= setings.getMaxLevels(); i++) {
-			GameObject v_glava = Instantiate(Level);
-			SelectLevel_Buttons v_glava_Buttons = v_glava.GetComponent<SelectLevel_Buttons>();
-			v_glava_Buttons.id = i;
+			GameObject v_level = Instantiate(Level);
+			SelectLevel_Buttons v_level_Buttons = v_level.GetComponent<SelectLevel_Buttons>();
+			v_level_Buttons.id = i;
 			// false keeps the prefab's local layout instead of its world position.
-			v_glava.transform.SetParent(ListLevels, false);
+			v_level.transform.SetParent(ListLevels, false);
 		}
 
 		B_Back.onClick.RemoveAllListeners();

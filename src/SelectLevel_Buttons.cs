@@ -29,7 +29,7 @@ public class SelectLevel_Buttons : MonoBehaviour {
 
     [Space(20)]
     public int id = 1;
-    private string nameLevel_SelectLevel = "Level";
+    private string nameLevel_Level = "Level";
 
 
     #region Unity
@@ -80,7 +80,7 @@ public class SelectLevel_Buttons : MonoBehaviour {
                 // The level number is saved before the scene loads, so the loaded scene can read
                 // it through GetLevel.
                 setings.SetLevel (id);
-                Application.LoadLevel (nameLevel_SelectLevel);
+                Application.LoadLevel (nameLevel_Level);
             });
         }
     }
