@@ -907,8 +907,8 @@ public partial class GAME : MonoBehaviour {
 		
 		
 		/* ZVEZD no DEAD :3  */
-		int xTmp = -1;
-		int yTmp = -1;
+		int I_zvezda = -1;
+		int J_zvezda = -1;
 		for(int i = 0; i < N; i++) {
 			for(int j = 0; j < M; j++) {
 				
@@ -919,8 +919,8 @@ public partial class GAME : MonoBehaviour {
 				
 				// HasCell is checked before Kristal, which is null on removed cells.
 				if(matG[i][j].HasCell && !matG[i][j].Kristal.IsDead && matG[i][j].Kristal.typeKristal == TypeKristal.Zvezda) {
-					xTmp = i;
-					yTmp = j;
+					I_zvezda = i;
+					J_zvezda = j;
 				}
 			}
 			if(ans) {
@@ -928,10 +928,10 @@ public partial class GAME : MonoBehaviour {
 			}
 		}
 		
-		if(xTmp != -1) {
+		if(I_zvezda != -1) {
 			bool isCheck = false;
-			for(int i = (xTmp-1); i >= 0; i--) {
-				if(matG[i][yTmp].HasCell) {
+			for(int i = (I_zvezda-1); i >= 0; i--) {
+				if(matG[i][J_zvezda].HasCell) {
 					isCheck = true;
 					break;
 				}
@@ -951,16 +951,16 @@ public partial class GAME : MonoBehaviour {
 	
 	/* Удаление 3- */
 	private void DeleteMatch() {
-		int SA = 0;
-		int SB = 0;
-		int SC = 0;
+		int score_add = 0;
+		int score_bonus = 0;
+		int kol_combo = 0;
 		float time_add = 0;
 		
 		KogoDelete = new List<Vector2>();
 		
 		/* A5  */
-		int A5_xCentr = -1;
-		int A5_yCentr = -1;
+		int I_zvezda = -1;
+		int J_zvezda = -1;
 		List<Vector2> A5 = new List<Vector2>();
 		
 		/* A4  */
@@ -975,7 +975,7 @@ public partial class GAME : MonoBehaviour {
 					
 					A5.Add(new Vector2(i, j));
 					/* Добавляем кристал на удаление под номером 5 */
-					SA += ScoreAdd_for_kristal;
+					score_add += ScoreAdd_for_kristal;
 					time_add += GetTimeCell(i, j);
 					AddVsplivScore(GetPos(i, j), ScoreAdd_for_kristal);
 					
@@ -985,7 +985,7 @@ public partial class GAME : MonoBehaviour {
 					A4.Add(new Vector2(i, j));
 					
 					/* Добавляем кристал на удаление под номером 4-A4 */
-					SA += ScoreAdd_for_kristal;
+					score_add += ScoreAdd_for_kristal;
 					time_add += GetTimeCell(i, j);
 					AddVsplivScore(GetPos(i, j), ScoreAdd_for_kristal);
 					
@@ -995,7 +995,7 @@ public partial class GAME : MonoBehaviour {
 					/* Добавляем кристал на удаление под номером 3-B */
 					KogoDelete.Add(new Vector2(i, j));
 					matG[i][j].Kristal.IsDead = true;
-					SA += ScoreAdd_for_kristal;
+					score_add += ScoreAdd_for_kristal;
 					time_add += GetTimeCell(i, j);
 					AddVsplivScore(GetPos(i, j), ScoreAdd_for_kristal);
 					AddSoundObjDelete(GetPos(i, j));
@@ -1004,8 +1004,8 @@ public partial class GAME : MonoBehaviour {
 				// The star position is noted again so the deletion can be queued once the star is
 				// delivered.
 				if(matG[i][j].HasCell && matG[i][j].Kristal.typeKristal == TypeKristal.Zvezda) { // Звезда не DEAD
-					A5_xCentr = i;
-					A5_yCentr = j;
+					I_zvezda = i;
+					J_zvezda = j;
 				}
 			}
 		}
@@ -1013,20 +1013,20 @@ public partial class GAME : MonoBehaviour {
 		
 		
 		/* Получаем бонус за удаляемое кол-во кристалов */
-		SC = (A5.Count >= 5 ? (A5.Count/5 -1) : 0) + (A4.Count >= 4 ? A4.Count/4 -1 : 0) + (KogoDelete.Count >= 3 ? KogoDelete.Count/3 -1 : 0);
-		if(SC < 0) {
-			SC = 0;
+		kol_combo = (A5.Count >= 5 ? (A5.Count/5 -1) : 0) + (A4.Count >= 4 ? A4.Count/4 -1 : 0) + (KogoDelete.Count >= 3 ? KogoDelete.Count/3 -1 : 0);
+		if(kol_combo < 0) {
+			kol_combo = 0;
 		}
-		SB += 100 * SC;
+		score_bonus += 100 * kol_combo;
 		
 		
 		/* Звездачка съедена ХД */
-		if(A5_xCentr != -1) {
+		if(I_zvezda != -1) {
 			bool isCheck = false;
 			
 			/* if empty belong */
-			for(int i = (A5_xCentr-1); i >= 0; i--) {
-				if(matG[i][A5_yCentr].HasCell) {
+			for(int i = (I_zvezda-1); i >= 0; i--) {
+				if(matG[i][J_zvezda].HasCell) {
 					isCheck = true;
 					break;
 				}
@@ -1035,8 +1035,8 @@ public partial class GAME : MonoBehaviour {
 			// A star with only holes or removed cells below it ends the level after this cascade.
 			if(!isCheck) {
 				isZvezdaEnd = true;
-				KogoDelete.Add(new Vector2(A5_xCentr, A5_yCentr));
-				matG[A5_xCentr][A5_yCentr].Kristal.IsDead = true;
+				KogoDelete.Add(new Vector2(I_zvezda, J_zvezda));
+				matG[I_zvezda][J_zvezda].Kristal.IsDead = true;
 			}
 		}
 		
@@ -1050,8 +1050,8 @@ public partial class GAME : MonoBehaviour {
 			
 			// Any bomb or lightning on the cell goes off before the cell is converted, because
 			// both checks read its current state.
-			KogoDelete.AddRange(GetDelBomb(X, Y, ref SA, ref time_add));
-			KogoDelete.AddRange(GetDelMolniya(X, Y, ref SA, ref time_add));
+			KogoDelete.AddRange(GetDelBomb(X, Y, ref score_add, ref time_add));
+			KogoDelete.AddRange(GetDelMolniya(X, Y, ref score_add, ref time_add));
 			
 			/* HP и типы */
 			matG[X][Y].Kristal.typeZaryajeniiKristal = TypeZaryajeniiKristal.Delete;
@@ -1067,8 +1067,8 @@ public partial class GAME : MonoBehaviour {
 			int X = (int)A4[i].x;
 			int Y = (int)A4[i].y;
 			
-			KogoDelete.AddRange(GetDelBomb(X, Y, ref SA, ref time_add));
-			KogoDelete.AddRange(GetDelMolniya(X, Y, ref SA, ref time_add));
+			KogoDelete.AddRange(GetDelBomb(X, Y, ref score_add, ref time_add));
+			KogoDelete.AddRange(GetDelMolniya(X, Y, ref score_add, ref time_add));
 			
 			/* HP и типы */
 			matG[X][Y].Kristal.typeZaryajeniiKristal = TypeZaryajeniiKristal.Bomba;
@@ -1089,14 +1089,14 @@ public partial class GAME : MonoBehaviour {
 						// Column M+1 is excluded by Random.Range, so the bolts start between
 						// columns −1 and M, just above the top row N.
 						Molnii.Add(new ListMoln(){StartPos = GetPos(N, UnityEngine.Random.Range(-1, M+1)),  EndPos = GetPos(i, j), timeAdd = 0.06f*Molnii.Count});
-						SA += ScoreAdd_for_kristal;
+						score_add += ScoreAdd_for_kristal;
 						time_add += GetTimeCell(i, j);
 						AddVsplivScore(GetPos(i, j), ScoreAdd_for_kristal);
 					}
 				}
 			}
 			
-			SA += ScoreAdd_for_kristal;
+			score_add += ScoreAdd_for_kristal;
 			AddVsplivScore(GetPos(I_del_2, J_del_2), ScoreAdd_for_kristal);
 		}
 		
@@ -1113,7 +1113,7 @@ public partial class GAME : MonoBehaviour {
 						tmp.Add(new Vector2(i, j));
 					}
 					/* Если мы пытаемся достать ZVEZDU, удалим фоны что выше ZVEZDI */
-					if(A5_yCentr == j && i < A5_xCentr && matG[i][j].HasCell &&  !matG[i][j].HasDel && !matG[i][j].Kristal.IsDead) {
+					if(J_zvezda == j && i < I_zvezda && matG[i][j].HasCell &&  !matG[i][j].HasDel && !matG[i][j].Kristal.IsDead) {
 						tmpZvezd.Add(new Vector2(i, j));
 					}
 				}
@@ -1129,7 +1129,7 @@ public partial class GAME : MonoBehaviour {
 				KogoDelete.Add(new Vector2(I, J));
 				matG[I][J].Kristal.IsDead = true;
 				Molnii.Add(new ListMoln(){StartPos = GetPos(N, UnityEngine.Random.Range(-1, M+1)),  EndPos = GetPos(I, J)});
-				SA += ScoreAdd_for_kristal;
+				score_add += ScoreAdd_for_kristal;
 				time_add += GetTimeCell(I, J);
 				AddVsplivScore(GetPos(I, J), ScoreAdd_for_kristal);
 			} else if(stolZvezd != -1) {
@@ -1139,7 +1139,7 @@ public partial class GAME : MonoBehaviour {
 				KogoDelete.Add(new Vector2(I, J));
 				matG[I][J].Kristal.IsDead = true;
 				Molnii.Add(new ListMoln(){StartPos = GetPos(N, UnityEngine.Random.Range(-1, M+1)),  EndPos = GetPos(I, J)});
-				SA += ScoreAdd_for_kristal;
+				score_add += ScoreAdd_for_kristal;
 				time_add += GetTimeCell(I, J);
 				AddVsplivScore(GetPos(I, J), ScoreAdd_for_kristal);
 			}
@@ -1155,8 +1155,8 @@ public partial class GAME : MonoBehaviour {
 			int X = (int)KogoDelete[sa].x;
 			int Y = (int)KogoDelete[sa].y;
 			
-			tmpB.AddRange(GetDelBomb(X, Y, ref SA, ref time_add));
-			tmpB.AddRange(GetDelMolniya(X, Y, ref SA, ref time_add));
+			tmpB.AddRange(GetDelBomb(X, Y, ref score_add, ref time_add));
+			tmpB.AddRange(GetDelMolniya(X, Y, ref score_add, ref time_add));
 		}
 		KogoDelete.AddRange(tmpB);
 		
@@ -1164,15 +1164,15 @@ public partial class GAME : MonoBehaviour {
 		/* все Добавим Score */
 		
 		/* Bonus */
-		AddVsplivScoreBonus(SB);
+		AddVsplivScoreBonus(score_bonus);
 		
 		// The time sound plays once per round, however many time gems were cleared.
 		if(time_add > 0) {
 			AddSoundTimeAdd(Vector2.zero);
 		}
 	
-		ScoreLevel_add += SA;
-		ScoreLevel_add += SB;
+		ScoreLevel_add += score_add;
+		ScoreLevel_add += score_bonus;
 		
 		TimeLevel_add += time_add;
 	}

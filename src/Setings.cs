@@ -202,28 +202,28 @@ public class Setings : MonoBehaviour {
     /// instance being set.
     /// </summary>
     public int GetSelectMaxLevel() {
-        int select_stars = 0;
+        int select_level = 0;
         for(int i = getMaxLevels (); i >= 1; i--) {
             if(setings.GetStarsLvl (GetGlava (), i) != 0) {
-                select_stars = i;
+                select_level = i;
                 break;
             }
         }
-        return select_stars;
+        return select_level;
     }
 
     public int GetSelectMaxGlava() {
-        int select_stars = 0;
+        int select_glava = 0;
         // Checks chapters 3 down to 1 and returns the highest unlocked one; chapter 1 is never
         // locked, so the result is at least 1.
         for(int i = 3; i >= 1; i--) {
             if(!HasLockGlava ("glava_" + i))
             {
-                select_stars = i;
+                select_glava = i;
                 break;
             }
         }
-        return select_stars;
+        return select_glava;
     }
 
 
