@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-public static class SomeClass
+public static class SortingLayerHelper
 {
     public static string[] GetSortingLayerNames () {
         return null;
