@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 8 to 17: the level's board, swaps, matches, specials, reshuffle, idle strike, star, time
+/// The level's board, swaps, matches, specials, reshuffle, idle strike, star, time
 /// out, pause and ads, played as a user does.
 /// </summary>
 public class LevelTests : Play {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 1, 2, 5, 6 and 7: splash, main menu, help, chapter and level selection.
+/// Splash, main menu, help, chapter and level selection.
 /// </summary>
 public class MenuTests : Play {
 	// The level list's button lines, level 1 first.

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Job 18 and the complete panel's rules: stars by total, the best score, and what Continue opens
+/// Progress and the complete panel's rules: stars by total, the best score, and what Continue opens
 /// after the last level.
 /// </summary>
 public class ProgressTests : Play {

@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 3 and 4: the music and sound toggles reach the music and the click sound in every scene,
+/// The music and sound toggles reach the music and the click sound in every scene,
 /// also after a level was played.
 /// </summary>
 public class SoundTests : Play {
