@@ -1119,12 +1119,12 @@ public partial class GAME : MonoBehaviour {
 				}
 			}
 			
-			int stol = tmp.Count > 0 ? UnityEngine.Random.Range(0, tmp.Count) : -1;
-			int stolZvezd = tmpZvezd.Count > 0 ? UnityEngine.Random.Range(0, tmpZvezd.Count) : -1;
+			int randomCell = tmp.Count > 0 ? UnityEngine.Random.Range(0, tmp.Count) : -1;
+			int randomZvezd = tmpZvezd.Count > 0 ? UnityEngine.Random.Range(0, tmpZvezd.Count) : -1;
 			
-			if(stol != -1) {
-				int I = (int)tmp[stol].x;
-				int J = (int)tmp[stol].y;
+			if(randomCell != -1) {
+				int I = (int)tmp[randomCell].x;
+				int J = (int)tmp[randomCell].y;
 				
 				KogoDelete.Add(new Vector2(I, J));
 				matG[I][J].Kristal.IsDead = true;
@@ -1132,9 +1132,9 @@ public partial class GAME : MonoBehaviour {
 				score_add += ScoreAdd_for_kristal;
 				time_add += GetTimeCell(I, J);
 				AddVsplivScore(GetPos(I, J), ScoreAdd_for_kristal);
-			} else if(stolZvezd != -1) {
-				int I = (int)tmpZvezd[stolZvezd].x;
-				int J = (int)tmpZvezd[stolZvezd].y;
+			} else if(randomZvezd != -1) {
+				int I = (int)tmpZvezd[randomZvezd].x;
+				int J = (int)tmpZvezd[randomZvezd].y;
 				
 				KogoDelete.Add(new Vector2(I, J));
 				matG[I][J].Kristal.IsDead = true;
@@ -1383,7 +1383,7 @@ public partial class GAME : MonoBehaviour {
 	private void NewKristal() {
 		KogonewKrist = new List<CelSdvig>();
 		
-		int itma =  -1;
+		int startZvezda =  -1;
 		
 		/* Фейк дохлы */
 		bool HasPropusk = false;
@@ -1426,11 +1426,11 @@ public partial class GAME : MonoBehaviour {
 		// Refills are collected row by row from the bottom up, so the last M entries are the
 		// highest new gems; the star is placed among them. With fewer than M refills, any of them
 		// can be chosen.
-		itma = KogonewKrist.Count >= M ? KogonewKrist.Count - M : 0; /* если не зохватывает значит список очистился, так и небыло >= индекса, =) */
+		startZvezda = KogonewKrist.Count >= M ? KogonewKrist.Count - M : 0; /* если не зохватывает значит список очистился, так и небыло >= индекса, =) */
 		
 		
-		if(!HasPropusk && !HasZvezda && !isZvezdaEnd && itma != -1) {
-			int tmp = UnityEngine.Random.Range(itma, KogonewKrist.Count);
+		if(!HasPropusk && !HasZvezda && !isZvezdaEnd && startZvezda != -1) {
+			int tmp = UnityEngine.Random.Range(startZvezda, KogonewKrist.Count);
 			// The star is placed directly at its cell rather than falling with the others.
 			KogonewKrist[tmp].Kristal.PosKristal.localPosition = GetPos(KogonewKrist[tmp].I, KogonewKrist[tmp].J);
 			KogonewKrist[tmp].Kristal.typeKristal = TypeKristal.Zvezda;
